@@ -16,8 +16,8 @@ public class Player : MonoBehaviour
 
     public float speedY;
     public float speedX;
-    private float aixelX;
-    private float aixelY;
+    private float axisX;
+    private float axisY;
     private bool keyA;
     private bool keyD;
     private bool keyW;
@@ -77,38 +77,38 @@ public class Player : MonoBehaviour
         // direction keeps going.
         if (keyA && !keyD)
         {
-            aixelX = -1;
+            axisX = -1;
         }
         else if (!keyA && keyD)
         {
-            aixelX = 1;
+            axisX = 1;
         }
         else if (!keyD && !keyA)
         {
-            aixelX = 0;
+            axisX = 0;
         }
         if (keyS && !keyW)
         {
-            aixelY = -1;
+            axisY = -1;
         }
         else if (!keyS && keyW)
         {
-            aixelY = 1;
+            axisY = 1;
         }
         else if (!keyS && !keyW)
         {
-            aixelY = 0;
+            axisY = 0;
         }
         // Flip only when the direction changes, so right stays in step with the sprite.
-        if (aixelX < 0 && right)
+        if (axisX < 0 && right)
         {
             Flipped();
         }
-        else if (aixelX > 0 && !right)
+        else if (axisX > 0 && !right)
         {
             Flipped();
         }
-        Vector2 speed = new Vector2(aixelX * speedX,aixelY*speedY);
+        Vector2 speed = new Vector2(axisX * speedX,axisY*speedY);
         // Velocity is set every frame, so movement stops as soon as input is released.
         myrigid.velocity = speed;
     }
