@@ -82,8 +82,7 @@ public class Round : MonoBehaviour
     {
         int length = 4;
         for (int i = 0; i < length; i++) {
-            Vector3 p = GetRamdomPoint();
-            Instantiate(ppp, transform).transform.localPosition = p;
+            Instantiate(ppp, transform).transform.localPosition = GetRamdomPoint();
         }
     }
 
@@ -261,8 +260,7 @@ public class Round : MonoBehaviour
     /// <param name="p"></param>
     private void SetPanciPos(Panci p)
     {
-        Vector3 v = GetRamdomPoint();
-        p.transform.localPosition = v;
+        p.transform.localPosition = GetRamdomPoint();
     }
 
 
