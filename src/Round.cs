@@ -82,7 +82,7 @@ public class Round : MonoBehaviour
     {
         int length = 4;
         for (int i = 0; i < length; i++) {
-            Instantiate(ppp, transform).transform.localPosition = GetRamdomPoint();
+            Instantiate(ppp, transform).transform.localPosition = GetRandomPoint();
         }
     }
 
@@ -109,7 +109,7 @@ public class Round : MonoBehaviour
     /// Takes the n-th free cell at random, locks it and its neighbours. With no free cells it
     /// returns Vector3.zero without locking anything.
     /// </summary>
-    private Vector3 GetRamdomPoint()
+    private Vector3 GetRandomPoint()
     {
         int availablePointCount = GetPointCount();
 
@@ -160,10 +160,10 @@ public class Round : MonoBehaviour
     }
 
     
-    public void GetPanci(bool c)
+    public void GetPanci(bool correct)
     {
         if (!gamefinish) {
-            if (c) {
+            if (correct) {
                 NextRound();
             } else {
                 Failure();
@@ -191,21 +191,21 @@ public class Round : MonoBehaviour
             }
 
             // Bonus time shrinks with level: +2 up to level 5, +1.5 to 10, +1 after.
-            float v = 0.1f;
+            float bonus = 0.1f;
             if(level > 10)
             {
-                v = 1f;
+                bonus = 1f;
                 player.AddTime("+1");
             }else if(level > 5)
             {
-                v = 1.5f;
+                bonus = 1.5f;
                 player.AddTime("+1.5");
             } else
             {
-                v = 2f;
+                bonus = 2f;
                 player.AddTime("+2");
             }
-            time_Record += v;
+            time_Record += bonus;
         }
         foreach (Panci item in pancis)
         {
@@ -224,14 +224,14 @@ public class Round : MonoBehaviour
             if (i == 0) {
                 // Only slot 0 is correct and sets the portrait; distractors draw from the same
                 // pool without repeats in this round.
-                int ramdompanci = GetRamdomPanci();
-                StoreRepeat(ramdompanci);
-                pancis[0].Initialize(true, dataPanci.charaterMsgs[ramdompanci].panciImg,hard);
-                player.SetHead(dataPanci.charaterMsgs[ramdompanci].headIcon);
+                int randomPanci = GetRandomPanci();
+                StoreRepeat(randomPanci);
+                pancis[0].Initialize(true, dataPanci.charaterMsgs[randomPanci].panciImg,hard);
+                player.SetHead(dataPanci.charaterMsgs[randomPanci].headIcon);
             }
             else {
-                int ramdompanci = GetRamdomPanci();
-                pancis[i].Initialize(false, dataPanci.charaterMsgs[ramdompanci].panciImg,hard);
+                int randomPanci = GetRandomPanci();
+                pancis[i].Initialize(false, dataPanci.charaterMsgs[randomPanci].panciImg,hard);
             }
         }
 
@@ -260,13 +260,13 @@ public class Round : MonoBehaviour
     /// <param name="p"></param>
     private void SetPanciPos(Panci p)
     {
-        p.transform.localPosition = GetRamdomPoint();
+        p.transform.localPosition = GetRandomPoint();
     }
 
 
     
     //获取没有锁的盘子ID
-    private int GetRamdomPanci()
+    private int GetRandomPanci()
     {
         int availableCount = 0;
         for (int i = 0; i < isLockedPanci.Length; i++) {
