@@ -23,13 +23,13 @@ public class Panci : MonoBehaviour
         active = false;
         spriteRenderer.sprite = sprite;
     }
-    public void Initialize(bool right, Sprite sprite,bool ppp)
+    public void Initialize(bool right, Sprite sprite,bool showPamu)
     {
         correct = right;
         active = false;
         spriteRenderer.sprite = sprite;
-        // ppp shows or hides the pamu overlay, which Round turns on in hard rounds.
-        pamu.SetActive(ppp);
+        // showPamu shows or hides the pamu overlay, which Round turns on in hard rounds.
+        pamu.SetActive(showPamu);
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
