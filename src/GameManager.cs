@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
     {
         camera1.Play("camera");
         person.Play("disapear");
-        setting.Button_StartDisabele();
+        setting.Button_StartDisable();
         music.Astart();
     }
 

@@ -247,7 +247,7 @@ public class Round : MonoBehaviour
         player.StopMove();
         // Stops the countdown so it cannot call Failure a second time.
         StopAllCoroutines();
-        uiSetting.DisctiveUI(score_int);
+        uiSetting.DeactiveUI(score_int);
         music.PlayOver();
     }
     private void NextRound()

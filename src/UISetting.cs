@@ -38,7 +38,7 @@ public class UISetting : MonoBehaviour
         score.SetActive(true);
     }
 
-    public void DisctiveUI(int count)
+    public void DeactiveUI(int count)
     {
         _Text.gameObject.SetActive(false);
         score.SetActive(false);
@@ -71,7 +71,7 @@ public class UISetting : MonoBehaviour
     {
         _Text.text = t.ToString();
     }
-    public void Button_StartDisabele()
+    public void Button_StartDisable()
     {
         button_Start.gameObject.SetActive(false);
     }

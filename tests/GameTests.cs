@@ -238,7 +238,7 @@ public class GameTests
         UISetting ui = Find<UISetting>();
         int[] scores = { 90, 60, 30, 29 };
         for (int i = 0; i < scores.Length; i++) {
-            ui.DisctiveUI(scores[i]);
+            ui.DeactiveUI(scores[i]);
             Assert.Equal((ui.names[i], ui.sprites[i]), (ui.panelName.text, ui.panelCard.sprite));
         }
     }
