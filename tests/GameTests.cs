@@ -11,8 +11,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job, then the rules they rest on; each loads scene 0 as the example does. The engine
-/// stand-in is static, so the tests of this one class run one at a time.
+/// One test per feature, then the rules they rest on; each loads scene 0 as the example does. The
+/// engine stand-in is static, so the tests of this one class run one at a time.
 /// </summary>
 public class GameTests
 {
