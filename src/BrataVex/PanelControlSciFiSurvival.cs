@@ -1,4 +1,3 @@
-using BrataVex;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
